@@ -20,7 +20,7 @@ public static class Host
     }
 
     /// <summary>
-    /// Runs one command and the frames after it, then builds each scene that a script loads.
+    /// Runs one command and the frames after it until a script loads a scene, then builds that scene.
     /// </summary>
     public static void Do(string line)
     {
@@ -33,7 +33,7 @@ public static class Host
         string verb = line.Split(' ')[0];
         int frames = 1;
         Engine.Try(() => frames = Command(verb, line.Substring(verb.Length).Trim()));
-        for (int i = 0; i < frames; i++)
+        for (int i = 0; i < frames && Engine.pendingScene == null; i++)
         {
             Engine.Frame(0.02f);
         }

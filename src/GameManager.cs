@@ -342,6 +342,7 @@ public class GameManager : MonoBehaviour {
     }
     public void FuelNoButton()
     {        
+        Time.timeScale = 1;
         PlayerPrefs.SetInt("Earning", 0);
         PlayerPrefs.SetInt("Time", 0);
         PlayerPrefs.SetString("GameOver", "LevelFailed");
@@ -350,6 +351,7 @@ public class GameManager : MonoBehaviour {
 
     public void OkButton()
     {
+        Time.timeScale = 1;
         PlayerPrefs.SetInt("Earning", 0);
         PlayerPrefs.SetInt("Time", 0);
         PlayerPrefs.SetString("GameOver", "LevelFailed");
