@@ -399,9 +399,9 @@ public class GameManager : MonoBehaviour {
         MachinesManagerScript.controlBtnPressed = 1;
         if (PlayerPrefs.GetInt("Level") == 1)
         {
-            // The tutorial hand only exists in level 1; Find returns null if it is already
-            // inactive, and SetActive then throws.
-            GameObject.Find("hand").SetActive(false);
+            // The tutorial hand only exists in level 1; it is the driven vehicle's hand, hidden or
+            // not.
+            MachinesManagerScript.hand.SetActive(false);
         }
     }
     public void MachineDeactivation()
