@@ -61,14 +61,13 @@ public static class Host
                 Engine.Send(script, name, numbered ? new object[] { number } : new object[0]);
                 break;
             case "pref":
-                string key = arg.Split(' ')[0];
-                if (int.TryParse(last, out number))
+                if (numbered)
                 {
-                    PlayerPrefs.SetInt(key, number);
+                    PlayerPrefs.SetInt(name, number);
                 }
                 else
                 {
-                    PlayerPrefs.SetString(key, last);
+                    PlayerPrefs.SetString(arg.Split(' ')[0], last);
                 }
                 break;
             case "wait":
