@@ -3,7 +3,6 @@ using Xunit;
 
 public class GamePlayTests : Play
 {
-    static GameManager Game => (GameManager)Host.script;
 
     [Fact]
     public void LevelStartsWithTheChosenVehicleMachineAndObjective()

@@ -3,7 +3,6 @@ using Xunit;
 
 public class MachineTests : Play
 {
-    static GameManager Game => (GameManager)Host.script;
     static float Progress => Game.MachinesManagerScript.percentagebar.fillAmount;
     static int PlantsShown => GameObject.FindGameObjectsWithTag("plants").Length;
 

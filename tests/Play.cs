@@ -11,6 +11,8 @@ using Xunit;
 /// </summary>
 public abstract class Play
 {
+    protected static GameManager Game => (GameManager)Host.script;
+
     protected Play()
     {
         PlayerPrefs.DeleteAll();
