@@ -3,7 +3,6 @@ using Xunit;
 
 public class GamePlayTests : Play
 {
-
     [Fact]
     public void LevelStartsWithTheChosenVehicleMachineAndObjective()
     {
