@@ -36,7 +36,7 @@ public class MachinesManager : MonoBehaviour
 
 	void OnTriggerEnter (Collider other)
 	{
-		if (other.GetComponent<Collider>().name == "Crop Loading Point") {
+		if (other.name == "Crop Loading Point") {
 
 			GetComponent<Rigidbody>().isKinematic = true;
             transform.parent.GetChild(0).GetChild(5).transform.GetComponent<Animation>().Play("Crop");
@@ -45,13 +45,13 @@ public class MachinesManager : MonoBehaviour
             transform.GetChild(14).GetChild(1).GetChild(1).transform.GetComponent<Animation>()["fillingwheat"].speed = 1;
             StartCoroutine("CropCount");
 		}
-		if (other.GetComponent<Collider>().name == "SellingPoint") {
+		if (other.name == "SellingPoint") {
 			
 			GetComponent<Rigidbody>().isKinematic = true;
             transform.GetChild(14).GetChild(1).transform.GetComponent<Animation>().Play("trolleylift");
 			StartCoroutine ("Sell");
 		}
-        if (other.GetComponent<Collider>().name == "Wheat")
+        if (other.name == "Wheat")
         {
             if (machineActive == 1)
             {
@@ -68,7 +68,7 @@ public class MachinesManager : MonoBehaviour
                 GameManagerScript.machineControl.SetActive(true);
             }
         }
-        if (other.GetComponent<Collider>().tag == "plants")
+        if (other.tag == "plants")
         {
             // Progress only counts while the machine is over the field and the control button is
             // held.
@@ -78,7 +78,7 @@ public class MachinesManager : MonoBehaviour
                 {
                     // In levels 4, 11 and 18 the plants stay visible; in others each plant is
                     // hidden so it counts once.
-                    other.GetComponent<Collider>().gameObject.SetActive(false);
+                    other.gameObject.SetActive(false);
                 }
                 percentagebar.fillAmount = count;
                 // Checked before the increment, so completion fires on the plant after count
@@ -102,7 +102,7 @@ public class MachinesManager : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("Level") == 5 || PlayerPrefs.GetInt("Level") == 12 || PlayerPrefs.GetInt("Level") == 19)
                 {
-                    other.GetComponent<Collider>().gameObject.SetActive(false);
+                    other.gameObject.SetActive(false);
                     percentagebar.fillAmount = count;
                     if (count >= 1)
                     {
@@ -115,7 +115,7 @@ public class MachinesManager : MonoBehaviour
 	}	
 	void OnTriggerExit (Collider other)
     {        
-        if (other.GetComponent<Collider>().name == "Wheat")
+        if (other.name == "Wheat")
         {
             if (PlayerPrefs.GetInt("Level") == 1)
             {
