@@ -85,14 +85,14 @@ public class GameManager : MonoBehaviour {
         // MachineActivation and MachineDeactivation skip machine actions for the same levels.
         if (PlayerPrefs.GetInt("Level") == 5 || PlayerPrefs.GetInt("Level") == 12 || PlayerPrefs.GetInt("Level") == 19)
         {
-            Harvester.gameObject.SetActive(true);
+            Harvester.SetActive(true);
             MachinesManagerScript = Harvester.GetComponent<MachinesManager>();
         }
         else
         {
             // The "Vehicle" pref must be a valid index into vehicles, or this throws before
             // anything else is set up.
-            vehicles[PlayerPrefs.GetInt("Vehicle")].gameObject.SetActive(true);
+            vehicles[PlayerPrefs.GetInt("Vehicle")].SetActive(true);
             MachinesManagerScript = vehicles[PlayerPrefs.GetInt("Vehicle")].GetComponent<MachinesManager>();
         }
         if (PlayerPrefs.GetString("Control") == "Tilt")

@@ -39,16 +39,16 @@ public class MachinesManager : MonoBehaviour
 		if (other.name == "Crop Loading Point") {
 
 			GetComponent<Rigidbody>().isKinematic = true;
-            transform.parent.GetChild(0).GetChild(5).transform.GetComponent<Animation>().Play("Crop");
+            transform.parent.GetChild(0).GetChild(5).GetComponent<Animation>().Play("Crop");
             transform.parent.GetChild(0).GetChild(5).GetChild(0).gameObject.SetActive(true);
-            transform.GetChild(14).GetChild(1).GetChild(1).transform.GetComponent<Animation>().Play("fillingwheat");
-            transform.GetChild(14).GetChild(1).GetChild(1).transform.GetComponent<Animation>()["fillingwheat"].speed = 1;
+            transform.GetChild(14).GetChild(1).GetChild(1).GetComponent<Animation>().Play("fillingwheat");
+            transform.GetChild(14).GetChild(1).GetChild(1).GetComponent<Animation>()["fillingwheat"].speed = 1;
             StartCoroutine("CropCount");
 		}
 		if (other.name == "SellingPoint") {
 			
 			GetComponent<Rigidbody>().isKinematic = true;
-            transform.GetChild(14).GetChild(1).transform.GetComponent<Animation>().Play("trolleylift");
+            transform.GetChild(14).GetChild(1).GetComponent<Animation>().Play("trolleylift");
 			StartCoroutine ("Sell");
 		}
         if (other.name == "Wheat")
@@ -59,7 +59,7 @@ public class MachinesManager : MonoBehaviour
                 GameManagerScript.machineControl.SetActive(true);
                 if (PlayerPrefs.GetInt("Level") == 1)
                 {
-                    hand.gameObject.SetActive(true);
+                    hand.SetActive(true);
                 }
             }
             else if(PlayerPrefs.GetInt("Level") == 5 || PlayerPrefs.GetInt("Level") == 12 || PlayerPrefs.GetInt("Level") == 19)
@@ -119,7 +119,7 @@ public class MachinesManager : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("Level") == 1)
             {
-                hand.gameObject.SetActive(false);                
+                hand.SetActive(false);                
             }
             GameManagerScript.machineControl.SetActive(false);
             GameManagerScript.machineControlPressed.SetActive(false);            
