@@ -54,7 +54,7 @@ public class LevelSelection : MonoBehaviour {
             pageNo--;
         }
         InActiveAll();
-        setVehicleActive();
+        setPageActive();
     }
     public void RightBtn()
     {
@@ -67,7 +67,7 @@ public class LevelSelection : MonoBehaviour {
             pageNo++;
         }
         InActiveAll();
-        setVehicleActive();
+        setPageActive();
     }
     public void InActiveAll()
     {
@@ -77,7 +77,7 @@ public class LevelSelection : MonoBehaviour {
         }
     }
 
-    public void setVehicleActive()
+    public void setPageActive()
     {
         pages[pageNo].SetActive(true);
     }
