@@ -10,7 +10,7 @@ public class GameOver : MonoBehaviour {
     public GameObject levelFailed, levelComplete, loading;
     public Text earningTxt,timeTxt;
     
-    private int totalEarning;
+    private int reward;
     public GameObject RateUsdialog;
     void Awake()
     {
@@ -34,8 +34,8 @@ public class GameOver : MonoBehaviour {
                 PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel") + 1);
             }
             // The reward is 100 to 199; the "Earning" pref set by GameManager is not used here.
-            totalEarning = Random.Range(100, 200);
-            PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") + totalEarning);
+            reward = Random.Range(100, 200);
+            PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") + reward);
 
             // The prompt keeps showing after each completion until the player accepts once.
             if (PlayerPrefs.GetInt("RateUs") == 0)
@@ -44,8 +44,8 @@ public class GameOver : MonoBehaviour {
             }
         }
         timeTxt.text = " " + PlayerPrefs.GetInt("Time")+" Sec";
-        // On a failed level totalEarning stays 0, so this shows $ 0.
-        earningTxt.text=" $ " + totalEarning;
+        // On a failed level reward stays 0, so this shows $ 0.
+        earningTxt.text=" $ " + reward;
 	}
     public void MenuButton()
     {
